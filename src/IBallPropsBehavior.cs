@@ -1,0 +1,4 @@
+public interface IBallPropsBehavior
+{
+  void Update();
+}

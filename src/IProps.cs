@@ -1,0 +1,3 @@
+public interface IProps {
+  void Act(IBall ball);
+}

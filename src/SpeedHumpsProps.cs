@@ -1,0 +1,8 @@
+using UnityEngine;
+
+class SpeedHumpsProps : IProps
+{
+    public void Act(IBall ball)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrialMono : MonoBehaviour
+{
+    void Awake()
+    {
+        Destroy(gameObject, 2f);
+    }
+}
