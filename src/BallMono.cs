@@ -95,7 +95,7 @@ public class BallMono : MonoBehaviour
             mIBall.pAttr.isOnRoad = true;
             mIBall.pAttr.isRotate = true;
         }
-        else if(collision.collider.tag == "Ball" && mIBall.pAttr.ballType == BallType.PlayerBall)
+        else if(collision.collider.tag == "Ball" && mIBall.pAttr.ballType == BallType.Player)
         {
             OnCollisionEnterBall(collision.collider);
         }
@@ -185,7 +185,7 @@ public class BallMono : MonoBehaviour
     {
         mIBall.AddGoldCount();
         mIBall.PlayGoldSound();
-        if(mIBall.pAttr.ballType == BallType.PlayerBall)
+        if(mIBall.pAttr.ballType == BallType.Player)
         {
             go.transform.parent.GetComponent<GoldMono>().PlayerEatGold();
         }

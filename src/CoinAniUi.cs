@@ -1,6 +1,5 @@
 using PEUtils;
 using DG.Tweening;
-using SimpleUI.UIModule;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using PEUtils;
 using DG.Tweening;
-using SimpleUI.UIModule;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -82,18 +82,8 @@ public static class GameRuler
         while(isfind)
         {
             key = Random.Range(0, maxNameCount);
-            // Each pass overwrites isfind, so the loop ends once the key differs from the last
-            // entry in nameList.
-            foreach (var item in nameList)
-            {
-                if(item != key)
-                {
-                    isfind = false;
-                }else
-                {
-                    isfind = true;
-                }
-            }
+            // The loop ends once the key is not yet in nameList.
+            isfind = nameList.Contains(key);
         }
         return key;
     }

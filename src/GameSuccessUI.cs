@@ -1,6 +1,5 @@
 using PEUtils;
 using DG.Tweening;
-using SimpleUI.UIModule;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,7 +54,7 @@ class GameSuccessUI : IBaseUI {
                 IBall ball = mRankBallList[i];
                 int rankNum = i + 1;
                 int goldCount = GameRuler.AwardRule(rankNum, ball.pAttr.goldCount, baseAward, goldAward);
-                if (ball.pAttr.ballType == BallType.IsMine) {
+                if (ball.pAttr.ballType == BallType.Player) {
                     playerGoldCount = goldCount;
                     mGoldTxt.text = playerGoldCount.ToString();
                     if (rankNum <= GameDatas.LevelData.rank) {
@@ -195,7 +194,7 @@ class GameSuccessUI : IBaseUI {
     }
 
     private void SetItemBg(GameObject bg, int rank, BallType type) {
-        if (type == BallType.IsMine) {
+        if (type == BallType.Player) {
             bg.GetComponent<Image>().sprite = ResourceManager.Instance.GetRankMyItem(rank);
         }
         else {
@@ -213,7 +212,7 @@ class GameSuccessUI : IBaseUI {
     }
 
     private void SetItemName(GameObject nameTxt, string name, BallType type) {
-        if (type == BallType.IsMine) {
+        if (type == BallType.Player) {
             nameTxt.GetComponent<Text>().text = ColorTools.SetMsgColor(Colors.purple, name);
         }
         else {
@@ -222,7 +221,7 @@ class GameSuccessUI : IBaseUI {
     }
 
     private void SetItemGold(GameObject goldTxt, int goldCount, BallType type) {
-        if (type == BallType.IsMine) {
+        if (type == BallType.Player) {
             goldTxt.GetComponent<Text>().text = ColorTools.SetMsgColor(Colors.purple, goldCount.ToString());
         }
         else {

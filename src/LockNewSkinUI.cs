@@ -1,4 +1,3 @@
-using PEProtocol;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -92,6 +92,7 @@ public class UISignSkin : IBaseUI {
         m_SignBtn.interactable = false;
         m_SignDay++;
         GameFacade.Instance.SetSignday(m_SignDay);
+        GameFacade.Instance.SetSignTimeStamp(m_CurrentTS);
         if (m_SignDay <= m_SignItemList.Count) {
             m_SignItemList[m_SignDay - 1].UpdateSign(true);
         }
@@ -123,7 +124,6 @@ public class UISignSkin : IBaseUI {
 
     private void SetSignBtnActive() {
         long temLong = GameFacade.Instance.GetSignTimeStamp();
-        GameFacade.Instance.SetSignTimeStamp(m_CurrentTS);
         if (m_SignDay == 0) {
             m_SignBtn.interactable = true;
         }

@@ -120,6 +120,7 @@ public class UITurntablesSkin : IBaseUI
             m_StartBtn.interactable = true;
             m_CloseBtn.interactable = true;
             GameFacade.Instance.SetTurntableCount(m_Count);
+            GameFacade.Instance.SetTurntableTimeStamp(m_CurrentTS);
             SetUISkin();
             GameDatas.CurrentGetGoldNum = m_Diamond * GameDatas.LevelData.baseAward;
             GameDatas.ClickGoldBtnPos = new Vector3(1000, 1000, 1100);
@@ -199,7 +200,6 @@ public class UITurntablesSkin : IBaseUI
     private void InitTruntableCount()
     {
         long temLong = GameFacade.Instance.GetTurntableTimeStamp();
-        GameFacade.Instance.SetTurntableTimeStamp(m_CurrentTS);
         if (temLong == 0)
         {
             m_Count = 0;
