@@ -30,7 +30,7 @@ public static class Program
             }
             try
             {
-                Run(line);
+                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
             catch (Exception e)
             {
@@ -39,6 +39,10 @@ public static class Program
                     e = e.InnerException;
                 }
                 Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+            }
+            if (!line.StartsWith("wait "))
+            {
+                Engine.Step();
             }
         }
     }
@@ -53,14 +57,14 @@ public static class Program
         sdk.SendMessage("InitAD", "com.example.ballrace.AdBridge");
     }
 
-    private static void Run(string line)
+    // One command; every command but `wait` is followed by one frame.
+    private static void Run(string[] w)
     {
-        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (w[0])
         {
             case "wait":
                 Engine.Run(float.Parse(w[1], Inv));
-                return;
+                break;
             case "press":
                 Input.SetMouseButtonDown(0);
                 break;
@@ -71,7 +75,7 @@ public static class Program
                 Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
                 break;
             case "type":
-                InputField field = (InputField)Member(Page(w[1]), w[2]);
+                InputField field = (InputField)Scenes.Get(Page(w[1]), w[2]);
                 field.text = string.Join(" ", w.Skip(3));
                 field.onEndEdit.Invoke(field.text);
                 break;
@@ -87,7 +91,6 @@ public static class Program
             default:
                 throw new ArgumentException("unknown command " + w[0]);
         }
-        Engine.Step();
     }
 
     // ---------------------------------------------------------------- taps
@@ -109,23 +112,10 @@ public static class Program
         return page;
     }
 
-    private static object Member(MonoBehaviour page, string name)
-    {
-        for (Type t = page.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, All);
-            if (f != null)
-            {
-                return f.GetValue(page);
-            }
-        }
-        return null;
-    }
-
     private static void Click(string pageName, string name, string arg)
     {
         MonoBehaviour page = Page(pageName);
-        object member = Member(page, name);
+        object member = Scenes.Get(page, name);
         if (member is Selectable sel)
         {
             if (!sel.gameObject.activeInHierarchy)
@@ -231,13 +221,17 @@ public static class Program
 
     private static void Items(Transform t, string prefix, StringBuilder sb)
     {
-        if (!t.gameObject.activeSelf)
+        if (!t.gameObject.activeSelf || t.localScale == Vector3.zero)
         {
             return;
         }
         string name = t.name;
         foreach (Component c in t.GetComponents<Component>())
         {
+            if (c is Graphic g && g.color.a <= 0f)
+            {
+                continue;
+            }
             switch (c)
             {
                 case Text text:
@@ -288,6 +282,8 @@ public static class Program
             .Append(" crown=").Append(ball.Find("Crown_R").gameObject.activeSelf ? "yes" : "no")
             .Append(" speed=").Append(data.pAttr.addSpeed.ToString("0.00", Inv))
             .Append(" gold=").Append(data.pAttr.goldCount)
+            .Append(" skin=").Append(data.monoAttr.midMaterial.mainTexture?.name)
+            .Append(data.monoAttr.driftPar.isPlaying ? " drift" : "")
             .Append(data.pAttr.ballType == BallType.Player ? " player" : "").Append('\n');
     }
 

@@ -47,10 +47,7 @@ public static class Scenes
     {
         Camera(new GameObject("Main Camera"));
         GameObject loading = Ui("Loading", null);
-        loading.SetActive(false);
-        Loading comp = loading.AddComponent<Loading>();
-        Set(comp, "m_Heath", Ui("Heath", loading.transform).AddComponent<Image>());
-        loading.SetActive(true);
+        Set(loading.AddComponent<Loading>(), "m_Heath", Ui("Heath", loading.transform).AddComponent<Image>());
         new GameObject("SdkManager").AddComponent<SdkManager>();
     }
 
@@ -316,7 +313,6 @@ public static class Scenes
         Child("Turn1", road).transform.position = new Vector3(-8.2f, -0.13f, 0f);
         Child("Turn2", road).transform.position = new Vector3(-9f, -0.13f, 9.15f);
         Box("End", t, "End", new Vector3(-18.5f, 0f, 10f), new Vector3(0.4f, 1f, 2f), true);
-        Box("EndFloor", t, "End", new Vector3(-20.3f, -0.5f, 10f), new Vector3(3.4f, 0.5f, 1.6f), false);
         Box("Jump", t, "Jump", new Vector3(-3f, 0f, 0f), new Vector3(0.4f, 0.6f, 1.6f), true);
         Box("SpeedUp", t, "SpeedUp", new Vector3(-9f, 0f, 3.5f), new Vector3(1.6f, 0.6f, 0.4f), true);
         Box("SpeedDown", t, "SpeedDown", new Vector3(-13f, 0f, 10f), new Vector3(0.4f, 0.6f, 1.6f), true);

@@ -26,15 +26,8 @@ namespace UnityEngine
             sPrefabs[path] = prefab;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(AudioClip));
-        }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path) { return Load(path, typeof(AudioClip)); }
 
         public static Object Load(string path, Type type)
         {
@@ -162,7 +155,7 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(info.Type))
             {
                 JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
-                p.Get = f.GetValue;
+                p.Get = o => f.GetValue(o) ?? Blank(f.FieldType);
                 p.Set = f.SetValue;
                 info.Properties.Add(p);
             }
@@ -171,6 +164,21 @@ namespace UnityEngine
                 Type t = info.Type;
                 info.CreateObject = () => Activator.CreateInstance(t, true);
             }
+        }
+
+        // Unity writes a null string, list or serializable class as an empty one.
+        private static object Blank(Type t)
+        {
+            if (t == typeof(string))
+            {
+                return "";
+            }
+            if (t.IsArray)
+            {
+                return Array.CreateInstance(t.GetElementType(), 0);
+            }
+            bool plain = !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+            return plain && (t.IsSerializable || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))) ? Activator.CreateInstance(t) : null;
         }
 
         private static List<FieldInfo> SerializedFields(Type type)
@@ -200,15 +208,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private Texture2D()
-        {
-        }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Sprite : Object
@@ -240,17 +239,11 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string name, Texture value) { mTextures[name] = value; }
         public Texture GetTexture(string name) { return mTextures.TryGetValue(name, out Texture t) ? t : null; }
         public void SetTextureOffset(string name, Vector2 value) { mOffsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { return mOffsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
-
         internal override Object CloneAsset() { return new Material(this); }
     }
 
@@ -286,11 +279,7 @@ namespace UnityEngine
             }
         }
 
-        public Material[] materials
-        {
-            get { return new[] { material }; }
-            set { material = value.Length > 0 ? value[0] : null; }
-        }
+        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 
         internal override void OnCloned()
         {
@@ -313,12 +302,7 @@ namespace UnityEngine
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
 
-        public int positionCount
-        {
-            get { return mPositions.Length; }
-            set { Array.Resize(ref mPositions, Math.Max(0, value)); }
-        }
-
+        public int positionCount { get { return mPositions.Length; } set { Array.Resize(ref mPositions, Math.Max(0, value)); } }
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, mPositions, Math.Min(positions.Length, mPositions.Length)); }
         public void SetPosition(int index, Vector3 position) { mPositions[index] = position; }
         public Vector3 GetPosition(int index) { return mPositions[index]; }
@@ -336,7 +320,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-
         private float Elapsed { get { return mPaused ? mPausedAt : (float)(Engine.sTime - mStart); } }
 
         public bool isPlaying
@@ -414,10 +397,7 @@ namespace UnityEngine
             }
         }
 
-        internal override void OnCloned()
-        {
-            Stop();
-        }
+        internal override void OnCloned() { Stop(); }
     }
 
     public class AudioListener : Behaviour

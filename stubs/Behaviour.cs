@@ -115,10 +115,7 @@ namespace UnityEngine
     {
         internal float mSeconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            mSeconds = seconds;
-        }
+        public WaitForSeconds(float seconds) { mSeconds = seconds; }
     }
 
     // A running coroutine; it waits on what it last yielded (null: next frame, WaitForSeconds,

@@ -315,8 +315,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        LinuxPlayer,
-        Android
+        LinuxPlayer, Android
     }
 
     public static class Application
@@ -351,11 +350,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return Engine.sRoots.FindAll(g => !g.mDestroyed).ToArray();
-        }
+        public GameObject[] GetRootGameObjects() { return Engine.sRoots.FindAll(g => !g.mDestroyed).ToArray(); }
     }
 
     public static class SceneManager

@@ -1,7 +1,6 @@
 // Stand-in for the phone side: UnityEngine.AndroidJavaClass and the Umeng analytics SDK
 // (Umeng.Analytics). Each call is printed to stdout as one line and does nothing else.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,10 +9,7 @@ namespace UnityEngine
     {
         private readonly string mClassName;
 
-        public AndroidJavaClass(string className)
-        {
-            mClassName = className;
-        }
+        public AndroidJavaClass(string className) { mClassName = className; }
 
         public void CallStatic(string methodName, params object[] args)
         {
@@ -60,15 +56,8 @@ namespace Umeng
             Print("StartWithAppKeyAndChannelId", appKey, channelId);
         }
 
-        public static void Event(string eventId)
-        {
-            Print("Event", eventId);
-        }
-
-        public static void Event(string eventId, string label)
-        {
-            Print("Event", eventId, label);
-        }
+        public static void Event(string eventId) { Print("Event", eventId); }
+        public static void Event(string eventId, string label) { Print("Event", eventId, label); }
 
         private static void Print(string method, params object[] args)
         {

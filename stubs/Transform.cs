@@ -18,11 +18,7 @@ namespace UnityEngine
         {
         }
 
-        public Vector3 localPosition
-        {
-            get { return mLocalPosition; }
-            set { mLocalPosition = value; }
-        }
+        public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
 
         public Vector3 position
         {
@@ -30,11 +26,7 @@ namespace UnityEngine
             set { mLocalPosition = mParent is null ? value : value - mParent.position; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return mLocalRotation; }
-            set { mLocalRotation = value; }
-        }
+        public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
 
         public Quaternion rotation
         {
@@ -42,11 +34,7 @@ namespace UnityEngine
             set { mLocalRotation = mParent is null ? value : Quaternion.Inverse(mParent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 localEulerAngles
         {
@@ -54,25 +42,14 @@ namespace UnityEngine
             set { mLocalRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localScale
-        {
-            get { return mLocalScale; }
-            set { mLocalScale = value; }
-        }
-
+        public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
         public Vector3 lossyScale { get { return mParent is null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public int childCount { get { return mChildren.Count; } }
         public Transform root { get { return mParent is null ? this : mParent.root; } }
-
-        public Transform parent
-        {
-            get { return mParent; }
-            set { SetParent(value, true); }
-        }
-
+        public Transform parent { get { return mParent; } set { SetParent(value, true); } }
         public Transform GetChild(int index) { return mChildren[index]; }
         public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -136,7 +113,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { mLocalRotation = mLocalRotation * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         // Sets the parent without messages; the local values are kept unless the world ones should stay.
         internal void Attach(Transform p, bool worldPositionStays)

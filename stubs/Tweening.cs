@@ -23,31 +23,22 @@ namespace DG.Tweening
 
     public enum LoopType
     {
-        Restart,
-        Yoyo,
-        Incremental
+        Restart, Yoyo, Incremental
     }
 
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd
     }
 
     public enum PathType
     {
-        Linear,
-        CatmullRom
+        Linear, CatmullRom
     }
 
     public enum PathMode
     {
-        Ignore,
-        Full3D,
-        TopDown2D,
-        Sidescroller2D
+        Ignore, Full3D, TopDown2D, Sidescroller2D
     }
 
     public abstract class Tween
@@ -56,32 +47,20 @@ namespace DG.Tweening
         public TweenCallback onUpdate;
         public object target;
         internal float mDuration;
-        internal float mDelay;
         internal float mElapsed;
         internal int mLoops = 1;
         internal LoopType mLoopType;
         internal Ease mEase = Ease.OutQuad;
-        internal bool mPlaying = true;
         internal bool mKilled;
-        internal bool mAutoKill = true;
-        internal bool mRelative;
         internal bool mStarted;
         internal bool mComplete;
         internal bool mPreset;
 
         internal float FullDuration { get { return mLoops < 0 ? float.PositiveInfinity : mDuration * mLoops; } }
 
-        public void Play() { mPlaying = true; }
-        public void Pause() { mPlaying = false; }
-        public bool IsPlaying() { return mPlaying && !mKilled && !mComplete; }
-
         public void Kill(bool complete = false)
         {
-            if (mKilled)
-            {
-                return;
-            }
-            if (complete && !mComplete && mLoops >= 0)
+            if (complete && !mKilled && !mComplete && mLoops >= 0)
             {
                 Goto(FullDuration);
                 Complete();
@@ -92,7 +71,7 @@ namespace DG.Tweening
         internal abstract void Begin();
         internal abstract void Apply(float p);
 
-        // Puts the tween at time t (delay excluded); true when it has reached its end.
+        // Puts the tween at time t; true when it has reached its end.
         internal bool Goto(float t)
         {
             if (!mStarted)
@@ -101,34 +80,17 @@ namespace DG.Tweening
                 Begin();
             }
             bool done = t >= FullDuration - 1e-5f;
-            int cycle = 0;
-            float frac = 1f;
-            if (done)
-            {
-                cycle = mLoops - 1;
-            }
-            else if (mDuration > 0f)
-            {
-                cycle = (int)(t / mDuration);
-                frac = (t - cycle * mDuration) / mDuration;
-            }
-            float e = mLoopType == LoopType.Yoyo && cycle % 2 == 1 ? Eval(mEase, 1f - frac) : Eval(mEase, frac);
+            int cycle = done ? mLoops - 1 : mDuration > 0f ? (int)(t / mDuration) : 0;
+            float frac = done || mDuration <= 0f ? 1f : (t - cycle * mDuration) / mDuration;
+            float e = Eval(mEase, mLoopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - frac : frac);
             Apply(mLoopType == LoopType.Incremental ? e + cycle : e);
             return done;
         }
 
         internal void Update(float dt)
         {
-            if (!mPlaying || mComplete)
-            {
-                return;
-            }
             mElapsed += dt;
-            if (mElapsed < mDelay)
-            {
-                return;
-            }
-            bool done = mPreset || Goto(mElapsed - mDelay);
+            bool done = mPreset || Goto(mElapsed);
             Call(onUpdate);
             if (done)
             {
@@ -139,12 +101,8 @@ namespace DG.Tweening
         internal void Complete()
         {
             mComplete = true;
-            mPlaying = false;
+            mKilled = true;
             Call(onComplete);
-            if (mAutoKill)
-            {
-                mKilled = true;
-            }
         }
 
         internal static void Call(TweenCallback callback)
@@ -159,16 +117,11 @@ namespace DG.Tweening
             }
         }
 
+        // Linear, InOutSine, InQuad and OutQuad (the default) are computed; the others run linear.
         internal static float Eval(Ease ease, float x)
         {
             switch (ease)
             {
-                case Ease.Linear:
-                    return x;
-                case Ease.InSine:
-                    return 1f - Mathf.Cos(x * Mathf.PI / 2f);
-                case Ease.OutSine:
-                    return Mathf.Sin(x * Mathf.PI / 2f);
                 case Ease.InOutSine:
                     return -(Mathf.Cos(Mathf.PI * x) - 1f) / 2f;
                 case Ease.InQuad:
@@ -176,12 +129,6 @@ namespace DG.Tweening
                 case Ease.Unset:
                 case Ease.OutQuad:
                     return 1f - (1f - x) * (1f - x);
-                case Ease.InOutQuad:
-                    return x < 0.5f ? 2f * x * x : 1f - (2f - 2f * x) * (2f - 2f * x) / 2f;
-                case Ease.InCubic:
-                    return x * x * x;
-                case Ease.OutCubic:
-                    return 1f - (1f - x) * (1f - x) * (1f - x);
                 default:
                     return x;
             }
@@ -202,18 +149,15 @@ namespace DG.Tweening
         private readonly List<KeyValuePair<float, Tween>> mItems = new List<KeyValuePair<float, Tween>>();
         private readonly List<KeyValuePair<float, TweenCallback>> mCallbacks = new List<KeyValuePair<float, TweenCallback>>();
         private float mLastStart;
-        private float mTime;
+        private int mFired;
 
-        internal Sequence()
-        {
-            mEase = Ease.Linear;
-        }
+        internal Sequence() { mEase = Ease.Linear; }
 
         public Sequence Insert(float atPosition, Tween t)
         {
             DOTween.sTweens.Remove(t);
             mItems.Add(new KeyValuePair<float, Tween>(atPosition, t));
-            float end = atPosition + t.mDelay + (t.mLoops < 0 ? t.mDuration : t.FullDuration);
+            float end = atPosition + (t.mLoops < 0 ? t.mDuration : t.FullDuration);
             mDuration = Math.Max(mDuration, end);
             return this;
         }
@@ -244,12 +188,11 @@ namespace DG.Tweening
 
         internal override void Apply(float p)
         {
-            float before = mTime;
-            mTime = p * mDuration;
+            float time = p * mDuration;
             foreach (KeyValuePair<float, Tween> item in mItems)
             {
                 Tween t = item.Value;
-                float local = mTime - item.Key - t.mDelay;
+                float local = time - item.Key;
                 if (t.mKilled || (local < 0f && !t.mStarted) || (t.target is UnityEngine.Object o && !o))
                 {
                     continue;
@@ -261,12 +204,9 @@ namespace DG.Tweening
                     t.Complete();
                 }
             }
-            foreach (KeyValuePair<float, TweenCallback> c in mCallbacks)
+            while (mFired < mCallbacks.Count && mCallbacks[mFired].Key <= time + 1e-5f)
             {
-                if (c.Key <= mTime + 1e-5f && (c.Key > before + 1e-5f || (before == 0f && c.Key == 0f && p > 0f)))
-                {
-                    Call(c.Value);
-                }
+                Call(mCallbacks[mFired++].Value);
             }
         }
     }
@@ -279,17 +219,17 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Make(null, duration, () => getter(), v => setter(v), (s, rel) => rel ? s + endValue : endValue, (a, b, p) => a + (b - a) * p);
+            return Make(null, duration, () => getter(), v => setter(v), s => endValue, (a, b, p) => a + (b - a) * p);
         }
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            return Make(null, duration, () => getter(), v => setter(v), (s, rel) => rel ? s + endValue : endValue, Vector3.LerpUnclamped);
+            return Make(null, duration, () => getter(), v => setter(v), s => endValue, Vector3.LerpUnclamped);
         }
 
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
         {
-            return Make(null, duration, () => getter().a, a => setter(WithAlpha(getter(), a)), (s, rel) => rel ? s + endValue : endValue, (a, b, p) => a + (b - a) * p);
+            return Make(null, duration, () => getter().a, a => setter(WithAlpha(getter(), a)), s => endValue, (a, b, p) => a + (b - a) * p);
         }
 
         public static int Kill(object targetOrId, bool complete = false)
@@ -314,7 +254,7 @@ namespace DG.Tweening
 
         // A tween between a start value read when it starts and an end value; a zero-length one is
         // set at once and completes on the next frame.
-        internal static Tweener Make<T>(object target, float duration, Func<T> get, Action<T> set, Func<T, bool, T> end, Func<T, T, float, T> lerp)
+        internal static Tweener Make<T>(object target, float duration, Func<T> get, Action<T> set, Func<T, T> end, Func<T, T, float, T> lerp)
         {
             Tweener tw = new Tweener { target = target, mDuration = duration };
             T a = default(T);
@@ -322,7 +262,7 @@ namespace DG.Tweening
             tw.mBegin = () =>
             {
                 a = get();
-                b = end(a, tw.mRelative);
+                b = end(a);
             };
             tw.mSet = p => set(lerp(a, b, p));
             Add(tw);
@@ -371,24 +311,6 @@ namespace DG.Tweening
         {
             t.mLoops = loops == 0 ? 1 : loops;
             t.mLoopType = loopType;
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.mDelay = delay;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween
-        {
-            t.mAutoKill = autoKill;
-            return t;
-        }
-
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
-        {
-            t.mRelative = isRelative;
             return t;
         }
 
@@ -466,26 +388,23 @@ namespace DG.Tweening
             return DOTween.Add(tw);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            return DOTween.Kill(target, complete);
-        }
+        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 
         internal static Tweener V3(object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)
         {
-            return DOTween.Make(target, duration, get, set, (s, rel) => rel ? s + endValue : endValue, Vector3.LerpUnclamped);
+            return DOTween.Make(target, duration, get, set, s => endValue, Vector3.LerpUnclamped);
         }
 
         internal static Tweener F(object target, float duration, Func<float> get, Action<float> set, float endValue)
         {
-            return DOTween.Make(target, duration, get, set, (s, rel) => rel ? s + endValue : endValue, (a, b, p) => a + (b - a) * p);
+            return DOTween.Make(target, duration, get, set, s => endValue, (a, b, p) => a + (b - a) * p);
         }
 
         private static Tweener Rotate(Transform t, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, RotateMode mode)
         {
-            Func<Vector3, bool, Vector3> end = (s, rel) =>
+            Func<Vector3, Vector3> end = s =>
             {
-                if (rel || mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
+                if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
                 {
                     return s + endValue;
                 }

@@ -137,10 +137,7 @@ namespace UnityEngine.UI
     {
         public enum Type
         {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Simple, Sliced, Tiled, Filled
         }
 
         public Sprite sprite { get; set; }
