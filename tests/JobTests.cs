@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 // One short test a job of DESIGN.md, each through the host as a process, reading what `show` prints.
@@ -15,6 +16,20 @@ public class JobTests
     private static string Last(string output, string start)
     {
         return output.Split('\n').Select(l => l.Trim()).Last(l => l.StartsWith(start));
+    }
+
+    private static float[] Pos(string ball)
+    {
+        Match m = Regex.Match(ball, @"pos=\((.+?), (.+?), (.+?)\)");
+        return m.Groups.Values.Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+    }
+
+    // `show` about every 0.2 s over a span (a show takes one frame of 1/60 s itself).
+    private static string Sample(float seconds)
+    {
+        const float step = 0.2f + 1f / 60f;
+        int n = (int)(seconds / step);
+        return string.Concat(Enumerable.Repeat("wait 0.2; show; ", n)) + "wait " + (seconds - n * step).ToString(CultureInfo.InvariantCulture) + "; ";
     }
 
     private static Host Saved(Action<System.Text.Json.Nodes.JsonObject> edit)
@@ -109,5 +124,117 @@ public class JobTests
         output = host.Run(Menu + sign + "click GameSignUI m_SignToggle; click GameSignUI m_SignBtn; wait 6; show");
         Assert.DoesNotContain("PlayVideoAd", output);
         Assert.Equal("text mGoldCountTxt: 48", Last(output, "text mGoldCountTxt"));
+    }
+
+    [Fact]
+    public void RaceStartsAfterGuideAndCountdownWithNamedComputerBalls()
+    {
+        string output = new Host().Run(Menu + "click StartUI OnClickStartGameBtn; wait 1; show; wait 3.5; show; wait 3; show");
+        string[] shows = output.Split("\ncamera ");
+        Assert.Contains("page GuideUI", shows[0]);
+        Assert.Matches("text mCountDownTxt: [123]", shows[1]);
+        string[] balls = shows[2].Split('\n').Where(l => l.StartsWith("ball ")).ToArray();
+        Assert.Equal(5, balls.Length);
+        Assert.Equal(5, balls.Select(b => b.Split(' ')[1]).Distinct().Count());
+        Assert.All(balls, b => Assert.Contains("state=Game", b));
+        Assert.Single(balls, b => b.Contains("crown=yes"));
+        Assert.Contains("text mRankTxtArr0: <color=", shows[2]);
+        Assert.Matches("slider mGameSlider: 0\\.[1-9]", shows[2]);
+    }
+
+    [Fact]
+    public void PressTurnsRightAndReleaseTurnsLeftWithDrift()
+    {
+        Host host = Saved(save => save["guide"] = 1);
+        string output = host.Run("wait 2.5; click StartUI OnClickStartGameBtn; wait 5.25; show; press; show; wait 1; show; release; wait 1; show");
+        string[] players = output.Split("\ncamera ").SkipLast(1).Select(Player).ToArray();
+        Assert.Contains("sound sound/en_on01", output);
+        Assert.EndsWith(" drift player", players[1]);
+        Assert.True(Pos(players[2])[2] > Pos(players[1])[2] + 1f, players[2]);
+        Assert.True(Pos(players[3])[0] < Pos(players[2])[0] - 1f, players[3]);
+    }
+
+    [Fact]
+    public void PadsChangeTheSpeedMultiplierAndCoinsAreCounted()
+    {
+        Host host = Saved(save => { save["guide"] = 1; save["currentSpeedUpTimes"] = 2; });
+        string output = host.Run("wait 2.5; click StartUI OnClickStartGameBtn; " + Sample(5.25f) + "press; " + Sample(3.22f) + "release; " + Sample(12f));
+        List<float> speeds = output.Split('\n').Where(l => l.EndsWith(" player")).Select(l => float.Parse(Regex.Match(l, "speed=(\\S+)").Groups[1].Value, CultureInfo.InvariantCulture)).ToList();
+        Assert.Contains(speeds, v => v > 1.1f);
+        Assert.Contains(speeds, v => v < 0.7f);
+        Assert.Contains(speeds, v => v > 1.5f);
+        Assert.Matches("gold=[1-9]", Player(output));
+    }
+
+    [Fact]
+    public void SkinListDragsToAChoiceThatSelectPutsOnTheBall()
+    {
+        string open = "click StartUI OnClickSelectSkinBtn; ";
+        string video = "click SelectSkinUI OnClickResidueBtn; ad ok; " + open;
+        string output = new Host().Run(Menu + open + "show; drag SelectSkinUI -300; show; drag SelectSkinUI -300; show; "
+            + video + video + "show; drag SelectSkinUI 600; click SelectSkinUI OnClickSelectBtn; show");
+        string[] shows = output.Split("\ncamera ");
+        Assert.Contains("raw BallSkinImg: Textures/BallSkins/1\n", shows[0]);
+        Assert.Contains("raw BallSkinImg: Textures/BallSkins/2 dim", shows[0]);
+        Assert.Contains("image mSelectSKinTran", shows[0]);
+        Assert.Contains("text mBookTxt: 到达第 <b>3</b> 关", shows[1]);
+        Assert.DoesNotContain("mSelectSKinTran", shows[1]);
+        Assert.Contains("text mBookTxt: 观看 <b>2</b> 个广告", shows[2]);
+        Assert.Contains("raw BallSkinImg: Textures/BallSkins/3\n", shows[3]);
+        Assert.Contains("skin=Skins/Balls/Normal/1 player", Player(output));
+    }
+
+    [Fact]
+    public void FinishAtASkinsLevelPaysRanksAndGivesTheNewCar()
+    {
+        Host host = Saved(save => { save["guide"] = 1; save["currentSpeedUpTimes"] = 2; save["gameLv"] = 3; });
+        string output = host.Run(Menu + "click StartUI OnClickStartGameBtn; wait 5.25; press; wait 3.24; release; wait 8.5; show; wait 3; show; "
+            + "click GameSuccessUI OnClickGatherBtn; wait 1; show; click LockNewSkinUI mCollectBtn; wait 5; show");
+        string[] shows = output.Split("\ncamera ");
+        Assert.Contains("text mRankTxt: 冠军", shows[0]);
+        Assert.Contains("text mUnLockTxt: 恭喜获得新车", shows[1]);
+        int coins = int.Parse(Regex.Match(Player(shows[1]), "gold=(\\d+)").Groups[1].Value);
+        Assert.Contains("text mGoldTxt: " + GameRuler.AwardRule(1, coins, 16, 2), shows[1]);
+        Assert.Contains("page LockNewSkinUI", shows[2]);
+        Assert.Contains("text mLevelTxt: 4", shows[3]);
+        Assert.Contains("skin=Skins/Balls/Normal/2 player", Player(shows[3]));
+        Assert.Contains("skin=Skins/Balls/Normal/2 player", Player(host.Run(Menu + "show")));
+    }
+
+    [Fact]
+    public void FallingOffFailsTheRaceThenUpgradesOfferAVideo()
+    {
+        string output = new Host().Run(Menu + "click StartUI OnClickStartGameBtn; wait 12; show; click GameFailUI OnClickDoubleBtn; ad ok; wait 6; show");
+        string[] shows = output.Split("\ncamera ");
+        Assert.Contains("state=Die", Player(shows[0]));
+        int coins = int.Parse(Regex.Match(Player(shows[0]), "gold=(\\d+)").Groups[1].Value);
+        Assert.Contains("text mGoldTxt: +" + 2 * coins, shows[0]);
+        Assert.Contains("text mGoldCountTxt: " + 4 * coins, shows[1]);
+        Assert.Contains("image mSpeedVideo", shows[1]);
+        Assert.DoesNotContain("disabled mSpeedBtn", shows[1]);
+    }
+
+    [Fact]
+    public void ProgressSurvivesARestart()
+    {
+        Host host = new Host();
+        host.Run(Menu + "click MainUI OnClickShakeBtn; click MainUI OnClickSoundBtn; type StartUI mInput Tom; "
+            + "click StartUI OnClickSignBtn; click GameSignUI m_SignToggle; click GameSignUI m_SignBtn; wait 6");
+        string output = host.Run(Menu + "show");
+        Assert.Contains("text mGoldCountTxt: 12", output);
+        Assert.Contains("image mShake: UI/Main/shake_1", output);
+        Assert.Contains("image mSound: UI/Main/music_0", output);
+        Assert.StartsWith("ball Tom ", Player(output));
+    }
+
+    [Fact]
+    public void DebugPanelWinsVibratesWithTheTypedPatternAndShowsTheRate()
+    {
+        string output = new Host().Run(Menu + "click MainUI OnClickShakeBtn; click TestUI OnEndEditKeyI1 0; click TestUI OnEndEditKeyI2 200; "
+            + "click TestUI OnEndEditKeyI3 100; click TestUI OnEndEditKeyI4 200; click TestUI ClickShake; "
+            + "click StartUI OnClickStartGameBtn; wait 3; click TestUI ClickWinGame; wait 7; show");
+        Assert.Contains("[android] com.obsabex.ballrun.Tools.ClickShake 0,200,100,200 -1", output);
+        Assert.Contains("page GameSuccessUI", output);
+        Assert.Contains("screen fps 60.00", output);
     }
 }
