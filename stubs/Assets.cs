@@ -178,7 +178,7 @@ namespace UnityEngine
                 return Array.CreateInstance(t.GetElementType(), 0);
             }
             bool plain = !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
-            return plain && (t.IsSerializable || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))) ? Activator.CreateInstance(t) : null;
+            return plain && (t.IsDefined(typeof(SerializableAttribute), false) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))) ? Activator.CreateInstance(t) : null;
         }
 
         private static List<FieldInfo> SerializedFields(Type type)
