@@ -115,7 +115,13 @@ public static class Program
     private static void Click(string pageName, string name, string arg)
     {
         MonoBehaviour page = Page(pageName);
+        // A method that the scene wires to a button is clicked through that button.
+        name = Scenes.WiredButton(page, name) ?? name;
         object member = Scenes.Get(page, name);
+        if (member is GameObject go)
+        {
+            member = go.GetComponent<Button>();
+        }
         if (member is Selectable sel)
         {
             if (!sel.gameObject.activeInHierarchy)
@@ -207,7 +213,7 @@ public static class Program
         foreach (GameObject go in SceneObjects())
         {
             AudioSource source = go.GetComponent<AudioSource>();
-            if (go.activeInHierarchy && source != null && source.enabled && source.isPlaying && source.clip != null)
+            if (go.activeInHierarchy && source != null && source.enabled && source.isPlaying && source.clip != null && source.volume > 0f)
             {
                 sb.Append("sound ").Append(source.clip.name).Append('\n');
             }

@@ -157,17 +157,33 @@ public static class Scenes
         }
     }
 
+    // The scene's buttons wired to the page's methods, as "Class.field:Method"; a GameObject field is
+    // the button's own object, which the page shows and hides.
+    private static readonly string[][] Buttons = Array.ConvertAll(new[]
+    {
+        "StartUI.mSpeedBtn:OnClickSpeedBtn", "StartUI.mSpeedUpBtn:OnClickSpeedUpBtn", "StartUI.mOfflineAwardBtn:OnClickOfflineAwardBtn",
+        "LockNewSkinUI.mCollectBtn:BtnClickCollect", "SelectSkinUI.mSelectSKinTran:OnClickSelectBtn",
+        "SelectSkinUI.mLookVideoTran:OnClickResidueBtn", "GameOffLineUI.mDoubleBtn:OnClickDoubleCollectBtn",
+        "GameOffLineUI.mCollectBtn:OnClickCollectBtn", "GameFailUI.mDoubleBtn:OnClickDoubleBtn",
+        "GameFailUI.mContinueBtn:OnClickContinueBtn", "GameSuccessUI.mDoubleBtn:OnClickDoubleBtn",
+        "GameSuccessUI.mContinueBtn:OnClickGatherBtn"
+    }, b => b.Split('.', ':'));
+
+    // The button field the scene wires to a page's method, or null.
+    public static string WiredButton(Component ui, string method)
+    {
+        return Array.Find(Buttons, b => b[0] == ui.GetType().Name && b[2] == method)?[1];
+    }
+
     // The scene's persistent listeners: buttons and the name field wired to the page's methods.
     private static void Wire(Component ui)
     {
-        foreach (string pair in new[] { "mSpeedBtn:OnClickSpeedBtn", "mSpeedUpBtn:OnClickSpeedUpBtn",
-            "mOfflineAwardBtn:OnClickOfflineAwardBtn", "mCollectBtn:BtnClickCollect" })
+        foreach (string[] p in Buttons)
         {
-            string[] p = pair.Split(':');
-            Button b = Get(ui, p[0]) as Button;
-            if (b != null)
+            if (p[0] == ui.GetType().Name)
             {
-                b.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), ui, p[1]));
+                Button b = Get(ui, p[1]) as Button ?? ((GameObject)Get(ui, p[1])).AddComponent<Button>();
+                b.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), ui, p[2]));
             }
         }
         InputField input = Get(ui, "mInput") as InputField;

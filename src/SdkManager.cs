@@ -141,7 +141,7 @@ public class SdkManager : MonoBehaviour
         // shake.
         using (AndroidJavaClass jc = new AndroidJavaClass("com.obsabex.ballrun.Tools"))
         {
-            jc.CallStatic("ClickShake", shock, -1);
+            jc.CallStatic("ClickShake", shock, shakenub);
         }
     }
     /// <summary>

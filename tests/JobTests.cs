@@ -57,8 +57,9 @@ public class JobTests
     public void TogglesFlipTheirIconsAndShakeMakesPagesVibrate()
     {
         Host host = new Host();
-        string output = host.Run(Menu + "click StartUI OnClickGiftBtn; click MainUI OnClickShakeBtn; click MainUI OnClickSoundBtn; show");
-        Assert.DoesNotContain("ClickShake", output);
+        string output = host.Run(Menu + "click StartUI OnClickGiftBtn; click MainUI OnClickShakeBtn; click MainUI OnClickSoundBtn; show; wait 1; click StartUI OnClickSelectSkinBtn; show");
+        Assert.DoesNotContain("ClickShake", output.Split("\ncamera ")[0]);
+        Assert.DoesNotContain("sound ", output.Split("\ncamera ")[1]);
         Assert.Contains("image mShake: UI/Main/shake_1", output);
         Assert.Contains("image mSound: UI/Main/music_0", output);
         output = host.Run(Menu + "click StartUI OnClickGiftBtn");
@@ -77,7 +78,7 @@ public class JobTests
     public void UpgradesSpendGoldAndRaiseTheirPercent()
     {
         Host host = Saved(save => save["goldCount"] = 350);
-        string output = host.Run(Menu + "click StartUI mSpeedBtn; click StartUI mSpeedUpBtn; click StartUI mOfflineAwardBtn; show; click StartUI mSpeedBtn");
+        string output = host.Run(Menu + "click StartUI mSpeedBtn; click StartUI mSpeedUpBtn; click StartUI mOfflineAwardBtn; show; click StartUI OnClickSpeedBtn; show");
         Assert.Contains("text mGoldCountTxt: 50", output);
         Assert.Contains("text mSpeedTxt: 5%", output);
         Assert.Contains("text mSpeedUpTxt: 5%", output);
@@ -85,6 +86,7 @@ public class JobTests
         Assert.Contains("text mSpeedGoldTxt: 200", output);
         Assert.Contains("disabled mOfflineAwardBtn", output);
         Assert.Contains("disabled StartUI.mSpeedBtn", output);
+        Assert.Equal("text mGoldCountTxt: 50", Last(output, "text mGoldCountTxt"));
     }
 
     [Fact]
@@ -171,14 +173,15 @@ public class JobTests
     {
         string open = "click StartUI OnClickSelectSkinBtn; ";
         string video = "click SelectSkinUI OnClickResidueBtn; ad ok; " + open;
-        string output = new Host().Run(Menu + open + "show; drag SelectSkinUI -300; show; drag SelectSkinUI -300; show; "
-            + video + video + "show; drag SelectSkinUI 600; click SelectSkinUI OnClickSelectBtn; show");
+        string output = new Host().Run(Menu + open + "show; drag SelectSkinUI -300; show; click SelectSkinUI OnClickSelectBtn; drag SelectSkinUI -300; show; "
+            + video + "drag SelectSkinUI -600; " + video + "show; drag SelectSkinUI 600; click SelectSkinUI OnClickSelectBtn; show");
         string[] shows = output.Split("\ncamera ");
         Assert.Contains("raw BallSkinImg: Textures/BallSkins/1\n", shows[0]);
         Assert.Contains("raw BallSkinImg: Textures/BallSkins/2 dim", shows[0]);
         Assert.Contains("image mSelectSKinTran", shows[0]);
         Assert.Contains("text mBookTxt: 到达第 <b>3</b> 关", shows[1]);
         Assert.DoesNotContain("mSelectSKinTran", shows[1]);
+        Assert.Contains("SelectSkinUI.mSelectSKinTran is not shown", shows[2]);
         Assert.Contains("text mBookTxt: 观看 <b>2</b> 个广告", shows[2]);
         Assert.Contains("raw BallSkinImg: Textures/BallSkins/3\n", shows[3]);
         Assert.Contains("skin=Skins/Balls/Normal/1 player", Player(output));
@@ -231,9 +234,9 @@ public class JobTests
     public void DebugPanelWinsVibratesWithTheTypedPatternAndShowsTheRate()
     {
         string output = new Host().Run(Menu + "click MainUI OnClickShakeBtn; click TestUI OnEndEditKeyI1 0; click TestUI OnEndEditKeyI2 200; "
-            + "click TestUI OnEndEditKeyI3 100; click TestUI OnEndEditKeyI4 200; click TestUI ClickShake; "
+            + "click TestUI OnEndEditKeyI3 100; click TestUI OnEndEditKeyI4 200; click TestUI OnEndEditKeyI5 3; click TestUI ClickShake; "
             + "click StartUI OnClickStartGameBtn; wait 3; click TestUI ClickWinGame; wait 7; show");
-        Assert.Contains("[android] com.obsabex.ballrun.Tools.ClickShake 0,200,100,200 -1", output);
+        Assert.Contains("[android] com.obsabex.ballrun.Tools.ClickShake 0,200,100,200 3", output);
         Assert.Contains("page GameSuccessUI", output);
         Assert.Contains("screen fps 60.00", output);
     }
