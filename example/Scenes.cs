@@ -182,7 +182,8 @@ public static class Scenes
         {
             if (p[0] == ui.GetType().Name)
             {
-                Button b = Get(ui, p[1]) as Button ?? ((GameObject)Get(ui, p[1])).AddComponent<Button>();
+                object field = Get(ui, p[1]);
+                Button b = field as Button ?? ((GameObject)field).AddComponent<Button>();
                 b.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), ui, p[2]));
             }
         }
