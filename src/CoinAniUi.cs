@@ -114,7 +114,7 @@ public class CoinAniUi : IBaseUI {
         }
         for (int i = 0; i < CoinSpList.Count; i++) {
             float randomx = Random.Range(-0.5f, 0.5f);
-            Vector3 insertCenterPos = new Vector3(randomx + (CoinSpList[i].transform.position.x + endpos.x) / 2, (endpos.y + CoinSpList[i].transform.position.y) / 2, CoinSpList[i].transform.position.y);
+            Vector3 insertCenterPos = new Vector3(randomx + (CoinSpList[i].transform.position.x + endpos.x) / 2, (endpos.y + CoinSpList[i].transform.position.y) / 2, CoinSpList[i].transform.position.z);
 
             Vector3[] pathlist = new Vector3[] {
             CoinSpList[i].transform.position,

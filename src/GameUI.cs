@@ -221,7 +221,7 @@ class GameUI : IBaseUI
 
     void CountDownComplete()
     {
-        mCountDownTxt.DOFade(1f, 0f);
+        mCountDownTxt.DOFade(0f, 0f);
         mCountDownTxt.transform.localScale = new Vector3(2f, 2f, 2f);
         if (mCountDown > 1)
         {

@@ -9,6 +9,7 @@ public class GoldMono : MonoBehaviour
     public float mDelay;
 
     private bool isToPlayer = false;
+    private bool isFly = false;
 
     public float mTime = 1;
 
@@ -53,6 +54,11 @@ public class GoldMono : MonoBehaviour
     {
         Vector3 playerPos = GameFacade.Instance.GetPlayerPosition();
         transform.position = new Vector3(playerPos.x, transform.position.y, playerPos.z);
+        if (isFly)
+        {
+            return;
+        }
+        isFly = true;
         transform.GetChild(0).localScale = new Vector3(0.7f, 0.7f, 0.7f);
         transform.DOMoveY(0.8f, 0.3f).onComplete = () =>
         {

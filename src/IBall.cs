@@ -244,9 +244,10 @@ public abstract class IBall {
     //播放无线声音
     public void PlaySound(AudioClip audioClip, float soundvalue = 1.0f) {
         if (soundvalue != 1.0f) {
-            monoAttr.audioSource.volume = soundvalue;
+            monoAttr.audioSource.volume = soundvalue * GameDatas.MusicOnOff;
+        } else {
+            monoAttr.audioSource.volume = GameDatas.MusicOnOff;
         }
-        monoAttr.audioSource.volume = GameDatas.MusicOnOff;
         monoAttr.audioSource.clip = audioClip;
         monoAttr.audioSource.Play();
     }

@@ -70,7 +70,7 @@ class SelectSkinUI : IBaseUI
         foreach (var item in GameFacade.Instance.skinDict)
         {
             SkinData data = item.Value;
-            if (data.lockType == 1 && GameDatas.LookVideoAdTimes >= data.condition)
+            if (data.lockType == 1 && GameDatas.LookVideoAdTimes >= data.condition && !IsLock(data.skinId))
             {
                 SkinLockData skinLockData = new SkinLockData();
                 skinLockData.skinId = data.skinId;

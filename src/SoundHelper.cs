@@ -183,6 +183,7 @@ public class SoundHelper : MonoBehaviour
             backSource.clip = audio;
             backSource.Play();
             backSource.loop = true;
+            backSource.volume = soundval == 1.0f ? soundValBack : soundval;
         }
         else
         {

@@ -130,7 +130,7 @@ public class UITurntablesSkin : IBaseUI
 
     private int GetTurnTableIdByProbability()
     {
-        int probal = UnityEngine.Random.Range(1,100);
+        int probal = UnityEngine.Random.Range(1,101);
         m_Count++;
         if (m_Count>5)
         {

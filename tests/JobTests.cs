@@ -174,7 +174,7 @@ public class JobTests
         string open = "click StartUI OnClickSelectSkinBtn; ";
         string video = "click SelectSkinUI OnClickResidueBtn; ad ok; " + open;
         string output = new Host().Run(Menu + open + "show; drag SelectSkinUI -300; show; click SelectSkinUI OnClickSelectBtn; drag SelectSkinUI -300; show; "
-            + video + "drag SelectSkinUI -600; " + video + "show; drag SelectSkinUI 600; click SelectSkinUI OnClickSelectBtn; show");
+            + video + "drag SelectSkinUI -600; " + video + "show; drag SelectSkinUI 600; click SelectSkinUI OnClickSelectBtn; " + open + "click SelectSkinUI OnClickCloseBtn; show");
         string[] shows = output.Split("\ncamera ");
         Assert.Contains("raw BallSkinImg: Textures/BallSkins/1\n", shows[0]);
         Assert.Contains("raw BallSkinImg: Textures/BallSkins/2 dim", shows[0]);

@@ -89,4 +89,30 @@ public class RulesTests
         Assert.Equal(GameDatas.Name, saved.name);
         Assert.Equal(GameDatas.GameLv, saved.gameLv);
     }
+
+    [Fact]
+    public void AnEatenCoinHopsOnceThenFliesUpAndIsGone()
+    {
+        GameObject coin = GameObject.Find("Gold");
+        coin.GetComponent<GoldMono>().PlayerEatGold();
+        float top = 0f;
+        while (coin)
+        {
+            top = Mathf.Max(top, coin.transform.position.y);
+            Engine.Step();
+        }
+        Assert.InRange(top, 2.9f, 3f);
+    }
+
+    [Fact]
+    public void BackgroundMusicTakesTheStoredOrGivenVolume()
+    {
+        SoundHelper.Instance.SoundValBack = 0.3f;
+        SoundHelper.Instance.PlaySound("back1", 1);
+        AudioSource back = SoundHelper.Instance.GetComponentsInChildren<AudioSource>().Last(s => s.loop);
+        Assert.Equal(0.3f, back.volume);
+        SoundHelper.Instance.PlaySound("back2", 1, 0.5f);
+        Assert.Equal(0.5f, back.volume);
+        SoundHelper.Instance.SoundValBack = 1f;
+    }
 }
