@@ -6,18 +6,18 @@ public class CrownMono : MonoBehaviour
     private float mSpeed = 2; 
     public void Start()
     {
-        Method1();
+        RotateHalfTurn();
     }
 
 
-    private void Method1()
+    private void RotateHalfTurn()
     {
-        transform.DORotate(new Vector3(0,180,0), mSpeed).SetEase(Ease.Linear).onComplete = Method2;
+        transform.DORotate(new Vector3(0,180,0), mSpeed).SetEase(Ease.Linear).onComplete = RotateFullTurn;
     }
 
-    private void Method2()
+    private void RotateFullTurn()
     {
-        transform.DORotate(new Vector3(0, 360, 0), mSpeed).SetEase(Ease.Linear).onComplete = Method1;
+        transform.DORotate(new Vector3(0, 360, 0), mSpeed).SetEase(Ease.Linear).onComplete = RotateHalfTurn;
     }
 
 }

@@ -16,7 +16,7 @@ public class GoldMono : MonoBehaviour
     private void Start()
     {
         GameFacade.Instance.peTimer.AddTimeTask(() => { 
-            Rotate1();
+            RotateHalfTurn();
         }, mDelay * 1000);
     }
 
@@ -27,14 +27,14 @@ public class GoldMono : MonoBehaviour
             GoldToPlayer();
         }
     }
-    private void Rotate1()
+    private void RotateHalfTurn()
     {
-        transform.DOLocalRotate(new Vector3(0, 180, 0), mTime).onComplete = Rotate2;
+        transform.DOLocalRotate(new Vector3(0, 180, 0), mTime).onComplete = RotateFullTurn;
     }
 
-    private void Rotate2()
+    private void RotateFullTurn()
     {
-        transform.DOLocalRotate(new Vector3(0, 360, 0), mTime).onComplete = Rotate1;
+        transform.DOLocalRotate(new Vector3(0, 360, 0), mTime).onComplete = RotateHalfTurn;
     }
 
     public void PlayerEatGold()

@@ -44,7 +44,7 @@ public class LockNewSkinUI : IBaseUI
         mWheelMat = mWheel.GetComponent<Renderer>().material;
         mMidMat = mMid.GetComponent<Renderer>().material;
         mBaseMat = mSkinLockBase.GetComponent<Renderer>().material;
-        BallRotate1();
+        BallRotateHalfTurn();
     }
 
     public override void ShowUI()
@@ -105,15 +105,15 @@ public class LockNewSkinUI : IBaseUI
         }
     }
 
-    void BallRotate1()
+    void BallRotateHalfTurn()
     {
         //新球旋转
-        mSkinLockBall.transform.DORotate(new Vector3(0f, 180f, 0f), 5f).SetEase(Ease.Linear).onComplete = BallRotate2;
+        mSkinLockBall.transform.DORotate(new Vector3(0f, 180f, 0f), 5f).SetEase(Ease.Linear).onComplete = BallRotateFullTurn;
     }
 
-    void BallRotate2()
+    void BallRotateFullTurn()
     {
-        mSkinLockBall.transform.DORotate(new Vector3(0f, 360f, 0f), 5f).SetEase(Ease.Linear).onComplete = BallRotate1;
+        mSkinLockBall.transform.DORotate(new Vector3(0f, 360f, 0f), 5f).SetEase(Ease.Linear).onComplete = BallRotateHalfTurn;
     }
 
     /// <summary>
