@@ -82,7 +82,7 @@ public class BallSystem : IGameSystem
     {
         foreach (var item in mBalls)
         {
-            item.FiexdUpdate();
+            item.FixedUpdate();
         }
     }
 

@@ -475,7 +475,7 @@ public class GameFacade : ISingleton<GameFacade>
         return GameDatas.SignDay;
     }
 
-    public void SetSignday(int day)
+    public void SetSignDay(int day)
     {
         GameDatas.SignDay = day;
         SavePlayerData();

@@ -90,8 +90,8 @@ class GameFailUI : IBaseUI {
         CollectPlayerGold();
     }
 
-    private void CollectPlayerGold(int mulriple = 1) {
-        int goldCount = playerGoldCount * mulriple;
+    private void CollectPlayerGold(int multiple = 1) {
+        int goldCount = playerGoldCount * multiple;
         GameDatas.CurrentGetGoldNum = goldCount;
         if (goldCount > 0) {
             GameDatas.ClickGoldBtnPos = new Vector3(1000, 1000, 1100);

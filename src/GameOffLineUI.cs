@@ -77,8 +77,8 @@ public class GameOffLineUI : IBaseUI {
         CollectGold();
     }
 
-    private void CollectGold(int mulriple = 1) {
-        int goldCount = mGoldCount * mulriple;
+    private void CollectGold(int multiple = 1) {
+        int goldCount = mGoldCount * multiple;
         GameDatas.CurrentGetGoldNum = goldCount;
         SaveTimeStamp();
         UIManager.Instance.HideUI(UIType.GameOffLineUI);

@@ -138,9 +138,9 @@ class GameSuccessUI : IBaseUI {
         }
     }
 
-    private void CollectPlayerGold(int mulriple = 1) {
+    private void CollectPlayerGold(int multiple = 1) {
 
-        int goldCount = playerGoldCount * mulriple;
+        int goldCount = playerGoldCount * multiple;
         GameDatas.CurrentGetGoldNum = goldCount;
 
     }
@@ -186,7 +186,7 @@ class GameSuccessUI : IBaseUI {
         SetItemCrown(MonoTools.FindGoByParent(item, "Crown"), rank);
         SetItemName(MonoTools.FindGoByParent(item, "NameTxt"), name, type);
         SetItemGold(MonoTools.FindGoByParent(item, "GoldTxt"), goldCount, type);
-        SetItemExtral(MonoTools.FindGoByParent(item, "ExtraImg"), rank);
+        SetItemExtra(MonoTools.FindGoByParent(item, "ExtraImg"), rank);
 
         item.transform.SetParent(mRankListPar, false);
         item.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
@@ -229,15 +229,15 @@ class GameSuccessUI : IBaseUI {
         }
     }
 
-    private void SetItemExtral(GameObject extral, int rank) {
-        Image extralImg = extral.GetComponent<Image>();
+    private void SetItemExtra(GameObject extra, int rank) {
+        Image extraImg = extra.GetComponent<Image>();
         if (rank < 4) {
-            extral.SetActive(true);
-            extralImg.sprite = ResourceManager.Instance.GetRankItemExtral(rank);
+            extra.SetActive(true);
+            extraImg.sprite = ResourceManager.Instance.GetRankItemExtra(rank);
 
         }
         else {
-            extral.SetActive(false);
+            extra.SetActive(false);
         }
     }
 

@@ -16,7 +16,7 @@ public abstract class IBall {
     private float mMidRotate;
     private float mAddX = 1f;
     //移动的增量
-    private float mMedain = 0.037f;
+    private float mMedian = 0.037f;
 
 
     public IBall(string name, GameObject gameObject, float speed, int skinIndex, Vector3 pos) {
@@ -99,7 +99,7 @@ public abstract class IBall {
         AutoRotation();
     }
     //步长的时间更新事件
-    public virtual void FiexdUpdate() {
+    public virtual void FixedUpdate() {
         DriveMove();
         Rotation();
         if (TestFPX.index >= 3) {
@@ -129,7 +129,7 @@ public abstract class IBall {
         //如果滑动轮的方向为右
         //X轴负方向
         if (pAttr.dir == Direction.Right) {
-            mAddZ += mMedain;
+            mAddZ += mMedian;
             if (mAddZ >= 1) {
                 mAddZ = 1;
             }
@@ -138,7 +138,7 @@ public abstract class IBall {
         //如果滑动轮的方向为左
         //Z轴正方向
         else if (pAttr.dir == Direction.Left) {
-            mAddX += mMedain;
+            mAddX += mMedian;
             if (mAddX >= 1) {
                 mAddX = 1;
             }
@@ -172,8 +172,8 @@ public abstract class IBall {
     }
     //终点时的缓冲运动
     private void EndMove() {
-        mAddX -= mMedain / 2;
-        mAddZ -= mMedain / 2;
+        mAddX -= mMedian / 2;
+        mAddZ -= mMedian / 2;
         if (mAddZ <= 0) {
             mAddZ = 0;
         }

@@ -29,7 +29,7 @@ public class PlayerBall : IBall {
             case BallState.Game:
                 base.Update();
                 ControllerMove();
-                MainCameraFlowPlayer();
+                MainCameraFollowPlayer();
                 this.monoAttr.nameTxt.gameObject.SetActive(false);
                 this.monoAttr.your.SetActive(true);
                 break;
@@ -88,7 +88,7 @@ public class PlayerBall : IBall {
         }
     }
     //主相机跟随玩家
-    private void MainCameraFlowPlayer() {
+    private void MainCameraFollowPlayer() {
         Vector3 vice = position;
         GameDatas.MainCamera.transform.position = new Vector3(mMainCameraV3.x + vice.x, mMainCameraV3.y, mMainCameraV3.z + vice.z);
     }

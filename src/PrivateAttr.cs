@@ -67,7 +67,7 @@ using UnityEngine;
         /// <summary>
         /// 中值
         /// </summary>
-        public float medain;
+        public float median;
         /// <summary>
         /// 旋转Y
         /// </summary>
@@ -111,7 +111,7 @@ using UnityEngine;
             ballMono.Init(mBall);
             addX = 1;
             addZ = 0;
-            medain = GameDatas.Turn;
+            median = GameDatas.Turn;
             rotateY = 0;
         }
 

@@ -57,7 +57,7 @@ public class ResourceManager//单例
 
     readonly string rankSuccessAiItem = "UI/GameSuccess/RankNo_";
 
-    readonly string rankItemExtral = "UI/GameSuccess/rankTxt_";
+    readonly string rankItemExtra = "UI/GameSuccess/rankTxt_";
 
     /// <summary>
     /// Public, so instances other than Instance can be built; they hold only the same fixed paths.
@@ -225,9 +225,9 @@ public class ResourceManager//单例
     /**
      * 获取结算面板排名的额外较差图标
      */
-    public Sprite GetRankItemExtral(int index)
+    public Sprite GetRankItemExtra(int index)
     {
-        return Resources.Load<Sprite>(rankItemExtral + index);
+        return Resources.Load<Sprite>(rankItemExtra + index);
     }
 
     /**

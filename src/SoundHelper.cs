@@ -91,10 +91,10 @@ public class SoundHelper : MonoBehaviour
     {
         set
         {
-            soundValPalyer = value;
+            soundValPlayer = value;
             foreach (AudioSource t in playerAudio)
             {
-                t.volume = soundValPalyer;
+                t.volume = soundValPlayer;
             }
 
         } 
@@ -189,13 +189,13 @@ public class SoundHelper : MonoBehaviour
         {
             List<AudioSource> listAudioSource = playerAudio;
             // Player sounds always use the category volume and ignore soundval.
-            float palySoundVal = soundValPalyer;
+            float playSoundVal = soundValPlayer;
             if (type == 3)
             {
                 listAudioSource = otherAudio;
                 // The default 1.0 means "use the category volume": soundval 0.5 plays at 0.5,
                 // while soundval 1.0 plays at soundValOther.
-                palySoundVal = soundval == 1.0f ? soundValOther :soundval;
+                playSoundVal = soundval == 1.0f ? soundValOther :soundval;
             }
             audio = LoadSound(name);
             // LoadSound gives null when no AudioClip exists at Sound/name, and then nothing plays
@@ -226,7 +226,7 @@ public class SoundHelper : MonoBehaviour
                     source.clip = audio;
                     source.Play();
                     source.loop = false;
-                    source.volume = palySoundVal;
+                    source.volume = playSoundVal;
                     // Disables the source 0.1 s after the clip's length, which marks it free for
                     // the next PlaySound of its category.
                     StartCoroutine(enabledSource(source, audio.length+0.1f));
@@ -278,7 +278,7 @@ public class SoundHelper : MonoBehaviour
     }
 
     private float soundValBack = 1.0f;
-    private float soundValPalyer = 1.0f;
+    private float soundValPlayer = 1.0f;
     private float soundValOther = 1.0f;
     /// <summary>
     /// Loads from the Resources folder under "Sound/"; returns null when nothing, or an asset that

@@ -45,7 +45,7 @@ public class UISignSkin : IBaseUI {
         m_SignDay = GameFacade.Instance.GetSignDay();
         if (m_SignDay >= 7) {
             m_SignDay = 0;
-            GameFacade.Instance.SetSignday(m_SignDay);
+            GameFacade.Instance.SetSignDay(m_SignDay);
         } 
         if (GameDatas.IsShowSignVideo) {
             m_SignToggle.gameObject.SetActive(true);
@@ -91,7 +91,7 @@ public class UISignSkin : IBaseUI {
     private void OnClickSign() {
         m_SignBtn.interactable = false;
         m_SignDay++;
-        GameFacade.Instance.SetSignday(m_SignDay);
+        GameFacade.Instance.SetSignDay(m_SignDay);
         GameFacade.Instance.SetSignTimeStamp(m_CurrentTS);
         if (m_SignDay <= m_SignItemList.Count) {
             m_SignItemList[m_SignDay - 1].UpdateSign(true);

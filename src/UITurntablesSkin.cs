@@ -60,7 +60,7 @@ public class UITurntablesSkin : IBaseUI
         m_PointTo.eulerAngles = Vector3.zero;
         InitTime();
         
-        InitTruntableCount();
+        InitTurntableCount();
         gameObject.SetActive(true);
     }
 
@@ -88,9 +88,9 @@ public class UITurntablesSkin : IBaseUI
         diamondList = m_Config.m_DiamondList;
         for (int i = 0; i < diamondList.Count; i++)
         {
-            float rotatioinZ = -45 * (diamondList[i].Order - 1);
+            float rotationZ = -45 * (diamondList[i].Order - 1);
             Transform item = Instantiate(m_ItemPrefab, m_Container);
-            item.rotation = Quaternion.Euler(0, 0, rotatioinZ);
+            item.rotation = Quaternion.Euler(0, 0, rotationZ);
             item.gameObject.SetActive(true);
             item.GetComponent<TurntableItem>().Init(i+1, diamondList[i].Diamond* GameDatas.LevelData.baseAward);
             m_ItemList.Add(item.GetComponent<TurntableItem>());
@@ -197,7 +197,7 @@ public class UITurntablesSkin : IBaseUI
         }
     }
 
-    private void InitTruntableCount()
+    private void InitTurntableCount()
     {
         long temLong = GameFacade.Instance.GetTurntableTimeStamp();
         if (temLong == 0)
