@@ -15,7 +15,7 @@ public class BallMono : MonoBehaviour
 
     private bool mIsSpeedUp = true;
 
-    private float num = 0.5f;
+    private float mPushScale = 0.5f;
 
 
 
@@ -177,7 +177,7 @@ public class BallMono : MonoBehaviour
         Vector3 v3_1 = parent.position;
         Vector3 v3_2 = mIBall.position;
         Vector3 v3 = v3_1 - v3_2;
-        Vector3 power = new Vector3(v3.x, 0, v3.z) * num;
+        Vector3 power = new Vector3(v3.x, 0, v3.z) * mPushScale;
         parent.GetComponent<Rigidbody>().AddForce(power, ForceMode.VelocityChange);
     }
 

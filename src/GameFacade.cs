@@ -21,7 +21,7 @@ public class GameFacade : ISingleton<GameFacade>
     /// <summary>
     /// 震动规则
     /// </summary>
-    public long[] longs;
+    public long[] shakePattern;
 
     public Dictionary<int, SkinData> skinDict = new Dictionary<int, SkinData>();
     public Dictionary<int, SkinLockData> skinLockDict = new Dictionary<int, SkinLockData>();
@@ -562,7 +562,7 @@ public class GameFacade : ISingleton<GameFacade>
     {
         if (GameDatas.ShakeOnOff == 1)
         {
-            SdkManager.Instance.ShakeHands(longs, shakenub);
+            SdkManager.Instance.ShakeHands(shakePattern, shakenub);
         }
     }
     #endregion

@@ -24,8 +24,8 @@ class GameFailUI : IBaseUI {
     private void InitPlayerAward() {
         int baseAward = GameDatas.LevelData.baseAward;
         int goldAward = GameDatas.LevelData.goldAward;
-        IBall mPlayerBall = mFacade.playerBall;
-        playerGoldCount = GameRuler.AwardRule(10, mPlayerBall.pAttr.goldCount, 0, goldAward);
+        IBall playerBall = mFacade.playerBall;
+        playerGoldCount = GameRuler.AwardRule(10, playerBall.pAttr.goldCount, 0, goldAward);
         mGoldTxt.text = "+" + playerGoldCount;
         mGameLvTxt.text = GameDatas.GameLv.ToString();
         if (playerGoldCount > 0) {

@@ -126,7 +126,7 @@ class GameUI : IBaseUI
 
     void BallRankList(List<IBall> balls)
     {
-        bool isRankFourPlayer = false;
+        bool isPlayerInTopThree = false;
         for (int i = 0; i < 3; i++)
         {
             mRankTxtArr[i].gameObject.SetActive(false);
@@ -138,7 +138,7 @@ class GameUI : IBaseUI
                 {
                     if (balls[i].pAttr.ballType == BallType.Player)
                     {
-                        isRankFourPlayer = true;
+                        isPlayerInTopThree = true;
                     }
                     mRankTxtArr[i].gameObject.SetActive(true);
                     mRankImgArr[i].gameObject.SetActive(true);
@@ -146,7 +146,7 @@ class GameUI : IBaseUI
                     mRankImgArr[i].sprite = RankItemBg(balls[i].pAttr.ballType);
                 }
 
-                if (isRankFourPlayer)
+                if (isPlayerInTopThree)
                 {
                     mRankTxtArr[3].gameObject.SetActive(false);
                     mRankImgArr[3].gameObject.SetActive(false);

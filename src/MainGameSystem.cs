@@ -311,7 +311,7 @@ class MainGameSystem : IGameSystem
 
             float speed = 0;
 
-            int moveNum = UnityEngine.Random.Range(1, 30);
+            int skinIndex = UnityEngine.Random.Range(1, 30);
 
             if (mCreateIndex == 1)
             {
@@ -326,19 +326,19 @@ class MainGameSystem : IGameSystem
                 speed = Speed * UnityEngine.Random.Range(midNum, topNum);
             }
 
-            int currentGameLv = GameFacade.Instance.GetCurrentSpeedUpTimes() - 2;
-            if (currentGameLv > 0)
+            int extraSpeedUpTimes = GameFacade.Instance.GetCurrentSpeedUpTimes() - 2;
+            if (extraSpeedUpTimes > 0)
             {
                 float num = 0f;
 
-                num = 0.02f * currentGameLv;
+                num = 0.02f * extraSpeedUpTimes;
 
                 num = Mathf.Clamp(num, 0f, 0.1f);
 
                 speed = speed * (1 - num);
             }
 
-            AIerBall ball = new AIerBall(mFacade.GetNameDataByRange(GameRuler.GetNameOnlyKey()), BallPool.Instance.GetBall(), speed, moveNum, pos, GameDatas.Nodes);
+            AIerBall ball = new AIerBall(mFacade.GetNameDataByRange(GameRuler.GetNameOnlyKey()), BallPool.Instance.GetBall(), speed, skinIndex, pos, GameDatas.Nodes);
             mFacade.AddBall(ball);
         }, randomTime);
     }

@@ -89,8 +89,8 @@ public class PlayerBall : IBall {
     }
     //主相机跟随玩家
     private void MainCameraFollowPlayer() {
-        Vector3 vice = position;
-        GameDatas.MainCamera.transform.position = new Vector3(mMainCameraV3.x + vice.x, mMainCameraV3.y, mMainCameraV3.z + vice.z);
+        Vector3 playerPos = position;
+        GameDatas.MainCamera.transform.position = new Vector3(mMainCameraV3.x + playerPos.x, mMainCameraV3.y, mMainCameraV3.z + playerPos.z);
     }
     //主相机在终点时绕玩家旋转
     private void MainCameraRotatePlayer() {

@@ -70,7 +70,7 @@ class SelectSkinUI : IBaseUI
         foreach (var item in GameFacade.Instance.skinDict)
         {
             SkinData data = item.Value;
-            if (data.lockType == 1 && GameDatas.LookVideoAdTimes >= data.condition && !IsLock(data.skinId))
+            if (data.lockType == 1 && GameDatas.LookVideoAdTimes >= data.condition && !IsUnlocked(data.skinId))
             {
                 SkinLockData skinLockData = new SkinLockData();
                 skinLockData.skinId = data.skinId;
@@ -161,7 +161,7 @@ class SelectSkinUI : IBaseUI
 
     private void UpdateViewInfo(int skinId)
     {
-        if (IsLock(skinId))
+        if (IsUnlocked(skinId))
         {
             BeRelieveLock();
         }
@@ -176,7 +176,7 @@ class SelectSkinUI : IBaseUI
     /// </summary>
     /// <param name="skinId"></param>
     /// <returns></returns>
-    bool IsLock(int skinId)
+    bool IsUnlocked(int skinId)
     {
         Dictionary<int, SkinLockData> skinLockDict = GameFacade.Instance.skinLockDict;
         if (!skinLockDict.ContainsKey(skinId))

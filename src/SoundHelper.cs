@@ -229,7 +229,7 @@ public class SoundHelper : MonoBehaviour
                     source.volume = playSoundVal;
                     // Disables the source 0.1 s after the clip's length, which marks it free for
                     // the next PlaySound of its category.
-                    StartCoroutine(enabledSource(source, audio.length+0.1f));
+                    StartCoroutine(DisableSource(source, audio.length+0.1f));
                 }
             }
         }
@@ -271,7 +271,7 @@ public class SoundHelper : MonoBehaviour
             backSource.Play();
         }
     }
-    IEnumerator enabledSource(AudioSource ad, float time)
+    IEnumerator DisableSource(AudioSource ad, float time)
     {
         yield return new WaitForSeconds(time);
         ad.enabled = false;

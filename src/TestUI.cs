@@ -36,9 +36,9 @@ public class TestUI : MonoBehaviour
   }
 
   public void ClickShake() {
-    long[] longs = { arg1, arg2, arg3, arg4 };
+    long[] shakePattern = { arg1, arg2, arg3, arg4 };
     int num = arg5;
-    GameFacade.Instance.longs = longs;
+    GameFacade.Instance.shakePattern = shakePattern;
     GameFacade.Instance.PlayShake(num);
   }
 }

@@ -23,7 +23,7 @@ public class UISignSkin : IBaseUI {
     private bool m_IsShowVideo = true;
     private int m_SignDay;
     private long m_CurrentTS;
-    private DateTime m_CurrentTime;
+    private DateTime m_EpochTime;
 
     void Awake() {
         Show();
@@ -79,7 +79,7 @@ public class UISignSkin : IBaseUI {
     private void InitTime() {
         TimeSpan ts = DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0);
         m_CurrentTS = Convert.ToInt64(ts.TotalSeconds);
-        m_CurrentTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        m_EpochTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
     }
 
     private void InitSkin() {
@@ -123,19 +123,19 @@ public class UISignSkin : IBaseUI {
     }
 
     private void SetSignBtnActive() {
-        long temLong = GameFacade.Instance.GetSignTimeStamp();
+        long lastTimeStamp = GameFacade.Instance.GetSignTimeStamp();
         if (m_SignDay == 0) {
             m_SignBtn.interactable = true;
         }
         else {
-            if (temLong == 0) {
+            if (lastTimeStamp == 0) {
                 m_SignBtn.interactable = true;
             }
             else {
-                DateTime startTime = m_CurrentTime.AddSeconds(m_CurrentTS);
-                DateTime processTime = m_CurrentTime.AddSeconds(temLong);
-                double processmin = (startTime - processTime).TotalHours;
-                if (processmin >= 8) {
+                DateTime startTime = m_EpochTime.AddSeconds(m_CurrentTS);
+                DateTime processTime = m_EpochTime.AddSeconds(lastTimeStamp);
+                double processHours = (startTime - processTime).TotalHours;
+                if (processHours >= 8) {
                     m_SignBtn.interactable = true;
                 }
                 else {

@@ -30,7 +30,7 @@ public class UITurntablesSkin : IBaseUI
 
     private long m_CurrentTS;
 
-    private DateTime m_CurrentTime;
+    private DateTime m_EpochTime;
 
     private int m_Count;
     private int m_Diamond;
@@ -68,7 +68,7 @@ public class UITurntablesSkin : IBaseUI
     {
         TimeSpan ts =  DateTime.UtcNow - new System.DateTime(1970,1,1,0,0,0);
         m_CurrentTS = Convert.ToInt64(ts.TotalSeconds);
-        m_CurrentTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        m_EpochTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
     }
 
     private void InitUI()
@@ -130,7 +130,7 @@ public class UITurntablesSkin : IBaseUI
 
     private int GetTurnTableIdByProbability()
     {
-        int probal = UnityEngine.Random.Range(1,101);
+        int randomProbability = UnityEngine.Random.Range(1,101);
         m_Count++;
         if (m_Count>5)
         {
@@ -138,13 +138,13 @@ public class UITurntablesSkin : IBaseUI
         }
         TurntableConfig.Probability probability = m_ProbabilityList[m_Count-1];
         List<TurntableConfig.ProbabilityItem> probabilityList = probability.ProbabilityList;
-        int temProbal = 0;
+        int sumProbability = 0;
         for (int i = 0; i < probabilityList.Count; i++)
         {
             TurntableConfig.ProbabilityItem probabilityItem = probabilityList[i];
             if (probabilityItem.Probability != 0)
             {
-                if(probal > temProbal && probal <= (temProbal + probabilityItem.Probability))
+                if(randomProbability > sumProbability && randomProbability <= (sumProbability + probabilityItem.Probability))
                 {
                     int curTurntableId = probabilityItem.Id;
                     return curTurntableId;
@@ -154,7 +154,7 @@ public class UITurntablesSkin : IBaseUI
             {
                 continue;
             }
-            temProbal += probabilityItem.Probability;
+            sumProbability += probabilityItem.Probability;
         }
         return 0;
     }
@@ -199,17 +199,17 @@ public class UITurntablesSkin : IBaseUI
 
     private void InitTurntableCount()
     {
-        long temLong = GameFacade.Instance.GetTurntableTimeStamp();
-        if (temLong == 0)
+        long lastTimeStamp = GameFacade.Instance.GetTurntableTimeStamp();
+        if (lastTimeStamp == 0)
         {
             m_Count = 0;
         }
         else
         {
-            DateTime startTime = m_CurrentTime.AddSeconds(m_CurrentTS);
-            DateTime processTime = m_CurrentTime.AddSeconds(temLong);
-            double processmin = (startTime - processTime).TotalHours;
-            if (processmin >= 8)
+            DateTime startTime = m_EpochTime.AddSeconds(m_CurrentTS);
+            DateTime processTime = m_EpochTime.AddSeconds(lastTimeStamp);
+            double processHours = (startTime - processTime).TotalHours;
+            if (processHours >= 8)
             {
                 m_Count = 0;
             }
