@@ -174,10 +174,8 @@ public class BallMono : MonoBehaviour
     private void OnCollisionEnterBall(Collider collider)
     {
         Transform parent = collider.transform.parent;
-        Vector3 v3_1 = parent.position;
-        Vector3 v3_2 = mIBall.position;
-        Vector3 v3 = v3_1 - v3_2;
-        Vector3 power = new Vector3(v3.x, 0, v3.z) * mPushScale;
+        Vector3 offset = parent.position - mIBall.position;
+        Vector3 power = new Vector3(offset.x, 0, offset.z) * mPushScale;
         parent.GetComponent<Rigidbody>().AddForce(power, ForceMode.VelocityChange);
     }
 

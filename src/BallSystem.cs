@@ -106,8 +106,7 @@ public class BallSystem : IGameSystem
         int index = GameFacade.Instance.GetCurrentSpeedUpTimes();
         if (index > 0)
         {
-            float speed = 0;
-            speed = 0.05f * index;
+            float speed = 0.05f * index;
             speed = Mathf.Clamp(speed, 0, 0.1f);
             mPlayer.speed *= 1 + speed;
         }
@@ -168,11 +167,9 @@ public class BallSystem : IGameSystem
     /// <returns>排好序的列表</returns>
     public List<IBall> GameBallRankList()
     {
-        // list is the same object as mBalls, so the sort reorders the live ball list in place,
-        // with the greatest progress first.
-        List<IBall> list = mBalls;
-        list.Sort(SortList);
-        return list;
+        // The sort reorders the live ball list in place, with the greatest progress first.
+        mBalls.Sort(SortList);
+        return mBalls;
     }
 
     /// <summary>
@@ -257,19 +254,18 @@ public class BallSystem : IGameSystem
         foreach (var item in mBalls)
         {
             float f = Vector3.Distance(GameDatas.EndPos, item.position);
-            IBall b = item;
             if (temp != null)
             {
                 if (tempFloat > f)
                 {
                     tempFloat = f;
-                    temp = b;
+                    temp = item;
                 }
             }
             else
             {
                 tempFloat = f;
-                temp = b;
+                temp = item;
             }
         }
         // Exactly one ball gets the crown and every other ball loses it on each pass, so the crown

@@ -22,7 +22,6 @@ class GameFailUI : IBaseUI {
     }
 
     private void InitPlayerAward() {
-        int baseAward = GameDatas.LevelData.baseAward;
         int goldAward = GameDatas.LevelData.goldAward;
         IBall playerBall = mFacade.playerBall;
         playerGoldCount = GameRuler.AwardRule(10, playerBall.pAttr.goldCount, 0, goldAward);

@@ -101,7 +101,7 @@ public class GameOffLineUI : IBaseUI {
     private float GetAddMinutes() {
         DateTime oldTime = GameFacade.Instance.peTimer.TimeStampToDateTime(mTimeStampBefore);
         DateTime currentTime = GameFacade.Instance.peTimer.TimeStampToDateTime(mTimeStampNow);
-        return Mathf.Ceil((float)((TimeSpan)(currentTime - oldTime)).TotalMinutes);
+        return Mathf.Ceil((float)(currentTime - oldTime).TotalMinutes);
     }
 
 }

@@ -11,7 +11,6 @@ public static class GameRuler
     public static int AwardRule(int rank, int goldCount, int baseAward, int goldAward)
     {
         int rankMultiple = 0;
-        int awardNum = 0;
         if(rank == 1)
         {
             rankMultiple = 5;
@@ -28,8 +27,7 @@ public static class GameRuler
         }
 
         // Example: rank 2, baseAward 10, goldCount 4 and goldAward 2 give 10*3 + 2*4 = 38.
-        awardNum = (baseAward * rankMultiple) + (goldAward * goldCount);
-        return awardNum;
+        return (baseAward * rankMultiple) + (goldAward * goldCount);
     }
  
     public static SkinData ResidueLevel(int level)
@@ -59,10 +57,6 @@ public static class GameRuler
                         }
                    }
             }
-        }
-        if(currentMaxLevel == -1)
-        {
-            return fitSkinLevel;
         }
         return fitSkinLevel;
     }

@@ -16,7 +16,7 @@ public abstract class IBall {
     private float mMidRotate;
     private float mAddX = 1f;
     //移动的增量
-    private float mMedian = 0.037f;
+    private float mMedian = GameDatas.Turn;
 
 
     public IBall(string name, GameObject gameObject, float speed, int skinIndex, Vector3 pos) {
@@ -207,7 +207,7 @@ public abstract class IBall {
     }
     //线
     private void UpdateLine() {
-        if (pAttr.posList.Count >= 50) {
+        if (pAttr.posList.Count >= GameDatas.LinePosLen) {
             pAttr.posList.RemoveAt(pAttr.posList.Count - 1);
         }
         if (pAttr.isOnRoad) {

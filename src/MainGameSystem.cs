@@ -329,9 +329,7 @@ class MainGameSystem : IGameSystem
             int extraSpeedUpTimes = GameFacade.Instance.GetCurrentSpeedUpTimes() - 2;
             if (extraSpeedUpTimes > 0)
             {
-                float num = 0f;
-
-                num = 0.02f * extraSpeedUpTimes;
+                float num = 0.02f * extraSpeedUpTimes;
 
                 num = Mathf.Clamp(num, 0f, 0.1f);
 

@@ -286,9 +286,7 @@ public class SoundHelper : MonoBehaviour
     /// </summary>
     public AudioClip LoadSound(string name)
     {
-        AudioClip auClip = null;
-        auClip = Resources.Load("Sound/" + name) as AudioClip;
-        return auClip;
+        return Resources.Load("Sound/" + name) as AudioClip;
     }
 
 }

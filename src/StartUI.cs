@@ -126,7 +126,7 @@ class StartUI : IBaseUI {
       string value = mInput.text;
       if (value.Contains(str) && !str.Equals(string.Empty)) { 
         Debug.Log("包含敏感词汇:" + str + ",需要进行替换");
-        int arrLength = str.ToCharArray().Length;
+        int arrLength = str.Length;
         string arrStr = string.Empty;
         for (int i = 0; i < arrLength; i++) {
           arrStr += "*";
@@ -145,7 +145,7 @@ class StartUI : IBaseUI {
     foreach (string str in GameFacade.Instance.sensitiveArr) {
       if (value.Contains(str) && !str.Equals(string.Empty)) {
         Debug.Log("包含敏感词汇:" + str + ",需要进行替换");
-        int arrLength = str.ToCharArray().Length;
+        int arrLength = str.Length;
         string arrStr = string.Empty;
         for (int i = 0; i < arrLength; i++) {
           arrStr += "*";

@@ -37,8 +37,7 @@ public class TestUI : MonoBehaviour
 
   public void ClickShake() {
     long[] shakePattern = { arg1, arg2, arg3, arg4 };
-    int num = arg5;
     GameFacade.Instance.shakePattern = shakePattern;
-    GameFacade.Instance.PlayShake(num);
+    GameFacade.Instance.PlayShake(arg5);
   }
 }

@@ -146,8 +146,7 @@ public class UITurntablesSkin : IBaseUI
             {
                 if(randomProbability > sumProbability && randomProbability <= (sumProbability + probabilityItem.Probability))
                 {
-                    int curTurntableId = probabilityItem.Id;
-                    return curTurntableId;
+                    return probabilityItem.Id;
                 }
             }
             else
